@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 
 namespace dcch30_gost5_5_2007.Code
 {
@@ -121,6 +123,30 @@ namespace dcch30_gost5_5_2007.Code
                         (h2 + data[nfinish])*(Back - data.GetTime(nfinish))/2;
             }
             Area -= ((FrontHeight + BackHeight) * (Back - Front)) / 2;
+        }
+
+        /// <summary>
+        /// Reads one 112-byte record in PeekBuff's order and, from version 4, the peak's
+        /// DopParams. The record's index is the peak's Number.
+        /// </summary>
+        public void Serialize(BinaryReader stream, int version, int index)
+        {
+            var buff = new PeekBuff();
+            buff.Concent = stream.ReadDouble();
+            buff.Comment = stream.ReadBytes(buff.Comment.Length);
+            buff.Back = stream.ReadDouble();
+            buff.Front = stream.ReadDouble();
+            buff.Right = stream.ReadInt32();
+            buff.Reserved = stream.ReadBytes(buff.Reserved.Length);
+            stream.ReadInt32();
+            Number = index;
+            Concent = buff.Concent;
+            var length = Array.IndexOf(buff.Comment, (byte) 0);
+            Comment = Encoding.Default.GetString(buff.Comment, 0, length < 0 ? buff.Comment.Length : length);
+            Back = buff.Back;
+            Front = buff.Front;
+            Right = buff.Right;
+            DopParams.Serialize(stream, version);
         }
 
         public void SubsArea(double a1)
