@@ -34,7 +34,7 @@ namespace dcch30_gost5_5_2007
                 {
                     line.Points.Add(new DataPoint(boilingPointAlkane.Time[i].GetValueOrDefault(), boilingPointAlkane.Temp));
                 }
-                line.Smooth = false;
+                line.InterpolationAlgorithm = null;
                 PlotModel.Series.Add(line);
             }
             PlotModel.Axes.Add(new LinearAxis
@@ -79,7 +79,7 @@ namespace dcch30_gost5_5_2007
                 line.Points.Add(new DataPoint(batch, temp));
             }
 
-            line.Smooth = false;
+            line.InterpolationAlgorithm = null;
 
             PlotModel.Axes.Add(new LinearAxis
             {

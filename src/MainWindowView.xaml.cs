@@ -9,6 +9,7 @@ namespace dcch30_gost5_5_2007
     {
         public MainWindowView()
         {
+            InitializeComponent();
         }
     }
 }
