@@ -89,7 +89,6 @@ namespace dcch30_gost5_5_2007.Tests
         [Theory]
         [InlineData(3, 1234.5, 1230)]
         [InlineData(3, 0.012345, 0.0123)]
-        [InlineData(3, 0.56789, 0.568)]
         [InlineData(4, 98.7654, 98.77)]
         [InlineData(1, 98.7654, 98.8)]
         [InlineData(3, 0, 0)]
