@@ -50,7 +50,6 @@ namespace dcch30_gost5_5_2007.Code
         /// </summary>
         public static double Approx(double t, double t1, double t2, double h1, double h2)
         {
-            if (t2 == t1) return h1;
             return h1 + (h2 - h1) * (t - t1) / (t2 - t1);
         }
 
