@@ -21,9 +21,9 @@ namespace dcch30_gost5_5_2007
             if (value == 0) return 0;
 
             // For 1234.5 with 3 digits, delta is -1 and the result is 1230; for 0.01234, delta is
-            // 4 and the result is 0.0123.
-            var delta = err - (int)Math.Log10(value) - 1;
-            if (value < 1) delta++;
+            // 4 and the result is 0.0123. A negative value is scaled by its magnitude.
+            var delta = err - (int)Math.Log10(Math.Abs(value)) - 1;
+            if (Math.Abs(value) < 1) delta++;
             return Math.Round(value * (Math.Pow(10, delta)))/(Math.Pow(10, delta));
         }
     }

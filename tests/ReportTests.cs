@@ -92,6 +92,7 @@ namespace dcch30_gost5_5_2007.Tests
         [InlineData(4, 98.7654, 98.77)]
         [InlineData(1, 98.7654, 98.8)]
         [InlineData(3, 0, 0)]
+        [InlineData(3, -1234.5, -1230)]
         public void RoundKeepsSignificantDigits(int count, double value, double expected)
         {
             var old = RazorReport.RoundCount;

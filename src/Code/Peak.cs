@@ -89,7 +89,7 @@ namespace dcch30_gost5_5_2007.Code
                 BackHeight = h2;
             }
             // No sample falls inside the peak, so time and height come from the edge midpoint and
-            // area from one sample step.
+            // area from one sample step; Height is already above the baseline, so Area is too.
             if (nfinish < nstart)
             {
                 Time = (Front + Back)/2;
@@ -121,8 +121,8 @@ namespace dcch30_gost5_5_2007.Code
                 // e.g. Front 1.02 with a sample at 1.05 adds (h1 + y)*0.03/2.
                 Area += (h1 + data[nstart])*(data.GetTime(nstart) - Front)/2 +
                         (h2 + data[nfinish])*(Back - data.GetTime(nfinish))/2;
+                Area -= ((FrontHeight + BackHeight) * (Back - Front)) / 2;
             }
-            Area -= ((FrontHeight + BackHeight) * (Back - Front)) / 2;
         }
 
         /// <summary>
