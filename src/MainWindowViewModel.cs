@@ -143,19 +143,19 @@ namespace dcch30_gost5_5_2007
                 NeedRecalc = true;
         }
 
-        public void OpenС61Doc()
+        public void OpenC61Doc()
         {
             if (OpenDoc(Doc.DocType.WatC61))
                 NeedRecalc = true;
         }
 
-        public void OpenС62Doc()
+        public void OpenC62Doc()
         {
             if (OpenDoc(Doc.DocType.WatC62))
                 NeedRecalc = true;
         }
 
-        public void OpenС63Doc()
+        public void OpenC63Doc()
         {
             if (OpenDoc(Doc.DocType.WatC63))
                 NeedRecalc = true;
