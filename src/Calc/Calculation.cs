@@ -255,7 +255,7 @@ namespace dcch30_gost5_5_2007.Calc
             }
 
             this.GdCalc.YiSum = yi;
-            this.GdCalc.AveragecSum = this.GdCalc.Items.Sum(x => x.AverageC);
+            this.GdCalc.AverageCSum = this.GdCalc.Items.Sum(x => x.AverageC);
             this.GdCalc.VigdSum = this.GdCalc.Items.Sum(x => x.Vigd);
             this.GdCalc.XigdSum = this.GdCalc.Items.Sum(x => x.Xigd);
             this.GdCalc.MigdSum = this.GdCalc.Items.Sum(x => x.Migd);

@@ -35,10 +35,7 @@ namespace dcch30_gost5_5_2007.Calc
             set;
         }
         
-        /// <summary>
-        /// Spelled AveragecSum; bindings and templates must use this exact name.
-        /// </summary>
-        public double AveragecSum
+        public double AverageCSum
         {
             get;
             set;
