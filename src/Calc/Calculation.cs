@@ -277,7 +277,7 @@ namespace dcch30_gost5_5_2007.Calc
             }
 
             List<GazComponent> comps = this.Components.Where(x => x.Type == GazComponent.GazType.C1C5).ToList();
-            int num = 0;
+            int run = 0;
             foreach (Doc doc in wc1)
             {
                 List<Peak> peaks = doc.Chromatogram.Peaks.Where(x => !string.IsNullOrEmpty(x.Comment)).ToList();
@@ -296,15 +296,15 @@ namespace dcch30_gost5_5_2007.Calc
                                 this.DcCheckC1C5.Items.Add(item);
                             }
 
-                            item.Concentration[num] = peak.Concent;
+                            item.Concentration[run] = peak.Concent;
                         }
                     }
                 }
 
-                num++;
+                run++;
 
                 // This stops after three docs. The count check above already rejects more.
-                if (num > 2)
+                if (run > 2)
                 {
                     break;
                 }
@@ -583,13 +583,12 @@ namespace dcch30_gost5_5_2007.Calc
             }
 
             GetTimeFromPeaks(files, this.BoilingPoints);
-            List<Point> fraccPoints;
 
             for (int i = 0; i < files.Count; i++)
             {
                 // Builds a calibration of temperature against retention time from the alkanes that
                 // have a time in this run. At least two points are required.
-                fraccPoints = this.BoilingPoints.Where(x => x.Time != null && x.Time[i].HasValue).Select(x => new Point(x.Temp, x.Time[i].Value)).ToList();
+                List<Point> fraccPoints = this.BoilingPoints.Where(x => x.Time != null && x.Time[i].HasValue).Select(x => new Point(x.Temp, x.Time[i].Value)).ToList();
 
                 if (fraccPoints.Count < 2)
                 {
@@ -827,12 +826,12 @@ namespace dcch30_gost5_5_2007.Calc
             }
 
             // First throws if Components has no N2, H2S or CO2 entry.
-            GazComponent GazN2 = this.Components.First(x => x.Type == GazComponent.GazType.N2);
-            GazComponent GazH2S = this.Components.First(x => x.Type == GazComponent.GazType.H2S);
-            GazComponent GazCO2 = this.Components.First(x => x.Type == GazComponent.GazType.CO2);
-            List<GazComponent> Gazc1c5 = this.Components.Where(x => x.Type == GazComponent.GazType.C1C5).ToList();
+            GazComponent gazN2 = this.Components.First(x => x.Type == GazComponent.GazType.N2);
+            GazComponent gazH2S = this.Components.First(x => x.Type == GazComponent.GazType.H2S);
+            GazComponent gazCO2 = this.Components.First(x => x.Type == GazComponent.GazType.CO2);
+            List<GazComponent> gazC1C5 = this.Components.Where(x => x.Type == GazComponent.GazType.C1C5).ToList();
 
-            foreach (GazComponent comp in Gazc1c5)
+            foreach (GazComponent comp in gazC1C5)
             {
                 GdItem itemGd = this.GdCalc.Items.FirstOrDefault(x => x.Name.ToLower() == comp.Name.ToLower());
                 DcItem itemDc = this.DcCalc.Items.FirstOrDefault(x => x.Name.ToLower() == comp.Name.ToLower());
@@ -851,7 +850,7 @@ namespace dcch30_gost5_5_2007.Calc
                 this.Kgn2Calc.Items.Add(kgn2Item);
             }
 
-            Kgn2Item[] s =
+            Kgn2Item[] fixedItems =
                 {
                     new Kgn2Item { Name = "гр. С6", MolarMass = 86.177 },
                     new Kgn2Item { Name = "гр. С7", MolarMass = 100.204 },
@@ -860,13 +859,13 @@ namespace dcch30_gost5_5_2007.Calc
                     new Kgn2Item { Name = "гр. С10", MolarMass = 142.29 },
                     new Kgn2Item { Name = "гр. С11", MolarMass = 156.31 },
                     new Kgn2Item { Name = "гр. С12", MolarMass = 170.33 },
-                    new Kgn2Item { Name = GazN2.Name, MolarMass = GazN2.MolarMass },
-                    new Kgn2Item { Name = GazCO2.Name, MolarMass = GazCO2.MolarMass },
-                    new Kgn2Item { Name = GazH2S.Name, MolarMass = GazH2S.MolarMass },
+                    new Kgn2Item { Name = gazN2.Name, MolarMass = gazN2.MolarMass },
+                    new Kgn2Item { Name = gazCO2.Name, MolarMass = gazCO2.MolarMass },
+                    new Kgn2Item { Name = gazH2S.Name, MolarMass = gazH2S.MolarMass },
                     new Kgn2Item { Name = MerkName, MolarMass = 62.136 }
                 };
 
-            foreach (Kgn2Item kgn2Item in s)
+            foreach (Kgn2Item kgn2Item in fixedItems)
             {
                 GdItem itemGd = this.GdCalc.Items.FirstOrDefault(x => x.Name.ToLower() == kgn2Item.Name.ToLower());
                 DcItem itemDc = this.DcCalc.Items.FirstOrDefault(x => x.Name.ToLower() == kgn2Item.Name.ToLower());
@@ -929,7 +928,7 @@ namespace dcch30_gost5_5_2007.Calc
         /// <summary>
         /// Sums rows of Kgn2Calc.Items by fixed position. The positions assume the C1C5 components
         /// come first, in the order Components yields them, followed by the eleven rows of the
-        /// fixed array in StartKgn2Calc. Reordering either list, or changing how many C1C5
+        /// fixedItems array in StartKgn2Calc. Reordering either list, or changing how many C1C5
         /// components there are, moves what each range covers. At least 16 rows are needed, or the
         /// indexer throws.
         /// </summary>
@@ -1070,65 +1069,65 @@ namespace dcch30_gost5_5_2007.Calc
         {
             List<Kgn3Item> items = new List<Kgn3Item>();
 
-            Kgn3Item kgn2 = new Kgn3Item { Name = "С3+4" };
+            Kgn3Item kgn3 = new Kgn3Item { Name = "С3+4" };
             for (int i = 2; i <= 4; i++)
             {
-                kgn2.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
-                kgn2.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
-                kgn2.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
+                kgn3.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
+                kgn3.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
+                kgn3.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
             }
 
-            items.Add(kgn2);
+            items.Add(kgn3);
 
-            Kgn3Item kgn2_5 = new Kgn3Item { Name = "гр. С5+" };
+            Kgn3Item kgn3_5 = new Kgn3Item { Name = "гр. С5+" };
             for (int i = 5; i <= 15; i++)
             {
-                kgn2_5.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
-                kgn2_5.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
-                kgn2_5.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
+                kgn3_5.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
+                kgn3_5.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
+                kgn3_5.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
             }
 
-            items.Add(kgn2_5);
+            items.Add(kgn3_5);
 
-            Kgn3Item kgn2_6 = new Kgn3Item { Name = "гр. С6+" };
+            Kgn3Item kgn3_6 = new Kgn3Item { Name = "гр. С6+" };
             for (int i = 9; i <= 15; i++)
             {
-                kgn2_6.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
-                kgn2_6.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
-                kgn2_6.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
+                kgn3_6.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
+                kgn3_6.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
+                kgn3_6.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
             }
 
-            items.Add(kgn2_6);
+            items.Add(kgn3_6);
 
-            Kgn3Item kgn2_7 = new Kgn3Item { Name = "гр. С7+" };
+            Kgn3Item kgn3_7 = new Kgn3Item { Name = "гр. С7+" };
             for (int i = 10; i <= 15; i++)
             {
-                kgn2_7.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
-                kgn2_7.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
-                kgn2_7.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
+                kgn3_7.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
+                kgn3_7.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
+                kgn3_7.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
             }
 
-            items.Add(kgn2_7);
+            items.Add(kgn3_7);
 
-            Kgn3Item kgn2_8 = new Kgn3Item { Name = "гр. С8+" };
+            Kgn3Item kgn3_8 = new Kgn3Item { Name = "гр. С8+" };
             for (int i = 11; i <= 15; i++)
             {
-                kgn2_8.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
-                kgn2_8.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
-                kgn2_8.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
+                kgn3_8.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
+                kgn3_8.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
+                kgn3_8.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
             }
 
-            items.Add(kgn2_8);
+            items.Add(kgn3_8);
 
-            Kgn3Item kgn2_10 = new Kgn3Item { Name = "гр. С10+" };
+            Kgn3Item kgn3_10 = new Kgn3Item { Name = "гр. С10+" };
             for (int i = 13; i <= 15; i++)
             {
-                kgn2_10.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
-                kgn2_10.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
-                kgn2_10.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
+                kgn3_10.Mikgn += this.Kgn3Calc.Items[i].Mikgn;
+                kgn3_10.Cikgn += this.Kgn3Calc.Items[i].Cikgn;
+                kgn3_10.Xikgn += this.Kgn3Calc.Items[i].Xikgn;
             }
 
-            items.Add(kgn2_10);
+            items.Add(kgn3_10);
 
             return items;
         }
@@ -1166,15 +1165,15 @@ namespace dcch30_gost5_5_2007.Calc
 
             // Light components and non-hydrocarbons take their condensate and mixture values
             // directly from DcCalc and Kgn1 by name. Missing names stay 0.
-            List<string> list = this.Components.Where(x => x.Type == GazComponent.GazType.C1
-                                                           || x.Type == GazComponent.GazType.CO2
-                                                           || x.Type == GazComponent.GazType.H2S
-                                                           || x.Type == GazComponent.GazType.N2).Select(x => x.Name).ToList();
-            list.Add(MerkName);
+            List<string> names = this.Components.Where(x => x.Type == GazComponent.GazType.C1
+                                                            || x.Type == GazComponent.GazType.CO2
+                                                            || x.Type == GazComponent.GazType.H2S
+                                                            || x.Type == GazComponent.GazType.N2).Select(x => x.Name).ToList();
+            names.Add(MerkName);
 
-            foreach (string t in list)
+            foreach (string name in names)
             {
-                Kgn4Item item = new Kgn4Item { Name = t };
+                Kgn4Item item = new Kgn4Item { Name = name };
 
                 DcItem dcCalcItem = this.DcCalc.Items.FirstOrDefault(x => x.Name.ToLower() == item.Name.ToLower());
                 if (dcCalcItem != null)
@@ -1211,7 +1210,7 @@ namespace dcch30_gost5_5_2007.Calc
 
         private void DistTable()
         {
-            double s = 0;
+            double cumulative = 0;
             List<Point> points = new List<Point>();
 
             // Builds the cumulative percent against the upper boiling temperature. For example,
@@ -1219,13 +1218,13 @@ namespace dcch30_gost5_5_2007.Calc
             // are skipped.
             foreach (DcInitialItemC6C44 itemC6C44 in this.DcCheckC6C44Frac.Items.Where(x => x.AverageC != 0))
             {
-                s += itemC6C44.AverageC;
+                cumulative += itemC6C44.AverageC;
                 double temp = 0;
                 // Takes the upper bound after '-' as the temperature, so "60-70" gives 70. A name
                 // that does not parse leaves 0.
                 double.TryParse(itemC6C44.Name.Substring(itemC6C44.Name.IndexOf('-') + 1), out temp);
 
-                points.Add(new Point(s, temp));
+                points.Add(new Point(cumulative, temp));
             }
 
             if (points.Count < 2)
@@ -1250,42 +1249,42 @@ namespace dcch30_gost5_5_2007.Calc
         }
 
         /// <summary>
-        /// Writes peak concentrations into slot num of each row. If several docs share one slot,
-        /// the last doc read wins for any component they both have.
+        /// Writes peak concentrations into the given slot of each row. If several docs share one
+        /// slot, the last doc read wins for any component they both have.
         /// </summary>
-        public void GetGdComponent(List<Doc> docs, int num)
+        public void GetGdComponent(List<Doc> docs, int slot)
         {
-            GazComponent GazN2 = this.Components.First(x => x.Type == GazComponent.GazType.N2);
-            GazComponent GazO2 = this.Components.First(x => x.Type == GazComponent.GazType.O2);
-            GazComponent GazC6 = this.Components.First(x => x.Type == GazComponent.GazType.C6);
-            GazComponent GazC7 = this.Components.First(x => x.Type == GazComponent.GazType.C7);
-            List<GazComponent> GazCs = this.Components.Where(x => x.Type == GazComponent.GazType.C1 || x.Type == GazComponent.GazType.H2S || x.Type == GazComponent.GazType.CO2).ToList();
+            GazComponent gazN2 = this.Components.First(x => x.Type == GazComponent.GazType.N2);
+            GazComponent gazO2 = this.Components.First(x => x.Type == GazComponent.GazType.O2);
+            GazComponent gazC6 = this.Components.First(x => x.Type == GazComponent.GazType.C6);
+            GazComponent gazC7 = this.Components.First(x => x.Type == GazComponent.GazType.C7);
+            List<GazComponent> gazCs = this.Components.Where(x => x.Type == GazComponent.GazType.C1 || x.Type == GazComponent.GazType.H2S || x.Type == GazComponent.GazType.CO2).ToList();
 
             foreach (Doc doc in docs)
             {
                 List<Peak> peaks = doc.Chromatogram.Peaks.Where(x => !string.IsNullOrEmpty(x.Comment)).ToList();
 
-                Peak peakN2 = peaks.FirstOrDefault(x => x.Comment.ToLower() == GazN2.Name.ToLower());
+                Peak peakN2 = peaks.FirstOrDefault(x => x.Comment.ToLower() == gazN2.Name.ToLower());
 
                 // A document with an N2 peak contributes only N2. Its C1/H2S/CO2 and C6/C7 peaks
                 // are read only from documents that have no N2 peak.
                 if (peakN2 != null)
                 {
-                    GdInitialItem n2Item = this.GdCheck.Items.FirstOrDefault(x => x.Name.ToLower() == GazN2.Name.ToLower());
+                    GdInitialItem n2Item = this.GdCheck.Items.FirstOrDefault(x => x.Name.ToLower() == gazN2.Name.ToLower());
                     if (n2Item == null)
                     {
-                        n2Item = new GdInitialItem { Name = GazN2.Name, MolarMass = GazN2.MolarMass, Concentration = new double[3] };
+                        n2Item = new GdInitialItem { Name = gazN2.Name, MolarMass = gazN2.MolarMass, Concentration = new double[3] };
                         this.GdCheck.Items.Add(n2Item);
                     }
 
-                    Peak peakO2 = peaks.FirstOrDefault(x => x.Comment.ToLower() == GazO2.Name.ToLower());
+                    Peak peakO2 = peaks.FirstOrDefault(x => x.Comment.ToLower() == gazO2.Name.ToLower());
                     // When an O2 peak is present, N2 is reduced by 3.57 times the O2
                     // concentration, and the result is floored at zero.
-                    n2Item.Concentration[num] = peakO2 != null ? Math.Max(peakN2.Concent - 3.57 * peakO2.Concent, 0) : peakN2.Concent;
+                    n2Item.Concentration[slot] = peakO2 != null ? Math.Max(peakN2.Concent - 3.57 * peakO2.Concent, 0) : peakN2.Concent;
                 }
                 else
                 {
-                    foreach (GazComponent comp in GazCs)
+                    foreach (GazComponent comp in gazCs)
                     {
                         foreach (Peak peak in peaks)
                         {
@@ -1298,7 +1297,7 @@ namespace dcch30_gost5_5_2007.Calc
                                     this.GdCheck.Items.Add(item);
                                 }
 
-                                item.Concentration[num] = peak.Concent;
+                                item.Concentration[slot] = peak.Concent;
                             }
                         }
                     }
@@ -1308,7 +1307,7 @@ namespace dcch30_gost5_5_2007.Calc
                     List<Peak> c6s = peaks.Where(
                             x => x.Comment.ToLower().StartsWith("c6")
                                  || x.Comment.ToLower().StartsWith("с6")
-                                 || x.Comment.ToLower() == GazC6.Name.ToLower()).ToList();
+                                 || x.Comment.ToLower() == gazC6.Name.ToLower()).ToList();
 
                     if (c6s.Count > 0)
                     {
@@ -1319,13 +1318,13 @@ namespace dcch30_gost5_5_2007.Calc
                             this.GdCheck.Items.Add(c6Item);
                         }
 
-                        c6Item.Concentration[num] = c6s.Sum(x => x.Concent);
+                        c6Item.Concentration[slot] = c6s.Sum(x => x.Concent);
                     }
 
                     List<Peak> c7s = peaks.Where(
                             x => x.Comment.ToLower().StartsWith("c7")
                                  || x.Comment.ToLower().StartsWith("с7")
-                                 || x.Comment.ToLower() == GazC7.Name.ToLower()).ToList();
+                                 || x.Comment.ToLower() == gazC7.Name.ToLower()).ToList();
 
                     if (c7s.Count > 0)
                     {
@@ -1336,7 +1335,7 @@ namespace dcch30_gost5_5_2007.Calc
                             this.GdCheck.Items.Add(c7Item);
                         }
 
-                        c7Item.Concentration[num] = c7s.Sum(x => x.Concent);
+                        c7Item.Concentration[slot] = c7s.Sum(x => x.Concent);
                     }
                 }
             }
@@ -1347,27 +1346,27 @@ namespace dcch30_gost5_5_2007.Calc
         /// slot stays null when no peak comment matches the alkane Name. Both condensate C6-C44
         /// checks call this method, so the values left behind come from the last call.
         /// </summary>
-        public static void GetTimeFromPeaks(List<Chromatogram> files, IEnumerable<BoilingPointAlkanes> boilingPointAlkaneses)
+        public static void GetTimeFromPeaks(List<Chromatogram> files, IEnumerable<BoilingPointAlkanes> alkanes)
         {
-            List<BoilingPointAlkanes> boilingPoints = boilingPointAlkaneses.ToList();
+            List<BoilingPointAlkanes> boilingPoints = alkanes.ToList();
 
-            foreach (BoilingPointAlkanes boilingPointAlkanese in boilingPoints)
+            foreach (BoilingPointAlkanes alkane in boilingPoints)
             {
-                boilingPointAlkanese.Time = new double?[files.Count];
+                alkane.Time = new double?[files.Count];
             }
 
             for (int i = 0; i < files.Count; i++)
             {
                 foreach (Peak peak in files[i].Peaks)
                 {
-                    foreach (BoilingPointAlkanes boilingPointAlkanese in boilingPoints)
+                    foreach (BoilingPointAlkanes alkane in boilingPoints)
                     {
-                        if (!string.IsNullOrEmpty(peak.Comment) && peak.Comment.ToLower() == boilingPointAlkanese.Name.ToLower())
+                        if (!string.IsNullOrEmpty(peak.Comment) && peak.Comment.ToLower() == alkane.Name.ToLower())
                         {
                             // Only the first matching alkane takes the peak time. If one
                             // chromatogram has several peaks with the same comment, the later peak
                             // overwrites the earlier one.
-                            boilingPointAlkanese.Time[i] = peak.Time;
+                            alkane.Time[i] = peak.Time;
                             break;
                         }
                     }
