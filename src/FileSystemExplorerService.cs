@@ -43,7 +43,7 @@ namespace dcch30_gost5_5_2007
 
         public static IList<DriveInfo> GetRootDirectories()
         {
-            return DriveInfo.GetDrives().Select(x=>x).ToList();
+            return DriveInfo.GetDrives().ToList();
         }
     }
 }

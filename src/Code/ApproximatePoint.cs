@@ -37,10 +37,8 @@ namespace dcch30_gost5_5_2007.Code
             int? use = null;
             for (int i = 0; i < points.Count; i++)
             {
-                Point point = points[i];
-                if (Math.Abs(point.X - x) < 0) return points[i].Y;
-                Point point1 = points[i];
-                if (point1.X > x)
+                if (Math.Abs(points[i].X - x) < 0) return points[i].Y;
+                if (points[i].X > x)
                 {
                     use = i;
                     break;
@@ -49,7 +47,7 @@ namespace dcch30_gost5_5_2007.Code
             // Past the last point the last segment is extended; below the first point the first
             // segment is extended. Both cases extrapolate rather than clamp.
             if (use == null) use = points.Count - 1;
-            else if (use == 0 && use != null) use = use + 1;
+            else if (use == 0) use = use + 1;
             var min = points[use.Value - 1].X;
             var mass_min = points[use.Value - 1].Y;
             var max = points[use.Value].X;
@@ -57,9 +55,7 @@ namespace dcch30_gost5_5_2007.Code
 
             // Same as y0 + (y1 - y0) * (x - x0) / (x1 - x0). For (10, 2), (20, 6) and x = 15: 2 +
             // (-4) * (-5) / 10 = 4.
-            double result = mass_min + (mass_min - mass_max) * (min - x) / (max - min);
-
-            return result;
+            return mass_min + (mass_min - mass_max) * (min - x) / (max - min);
         }
 
         /// <summary>
@@ -81,16 +77,14 @@ namespace dcch30_gost5_5_2007.Code
             }
 
             if (use == null) return yArray[yArray.Length-1];
-            if (use == 0 && use != null) return yArray[0];
+            if (use == 0) return yArray[0];
 
             var min = xArray[use.Value - 1];
             var mass_min = yArray[use.Value - 1];
             var max = xArray[use.Value];
             var mass_max = yArray[use.Value];
 
-            double result = mass_min + (mass_min - mass_max) * (min - x) / (max - min);
-
-            return result;
+            return mass_min + (mass_min - mass_max) * (min - x) / (max - min);
         }
     }
 }

@@ -122,16 +122,14 @@ namespace dcch30_gost5_5_2007.Code
                     double st = this[i].Front;
                     double fin = this[j].Back;
                     q = i;
-                    int tt;
                     do
                     {
                         // Every peak of the chain gets the one baseline from the chain's first
                         // Front to its last Back.
                         this[q].SetBaseLine(st, fin, LatticeData);
-                        tt = this[q].Right;
-                        q = tt;
+                        q = this[q].Right;
                     }
-                    while (tt >= 0);
+                    while (q >= 0);
                 }
             } //конец цикла
             // Areas must be computed before the nesting pass below subtracts them.
