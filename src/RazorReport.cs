@@ -15,14 +15,14 @@ namespace dcch30_gost5_5_2007
         /// </summary>
         public double Round(double value)
         {
-            var err = RazorReport.RoundCount < 2 ? 3 : RazorReport.RoundCount;
+            var digits = RazorReport.RoundCount < 2 ? 3 : RazorReport.RoundCount;
 
             // Zero is returned early because Log10(0) is negative infinity.
             if (value == 0) return 0;
 
             // For 1234.5 with 3 digits, delta is -1 and the result is 1230; for 0.01234, delta is
             // 4 and the result is 0.0123. A negative value is scaled by its magnitude.
-            var delta = err - (int)Math.Log10(Math.Abs(value)) - 1;
+            var delta = digits - (int)Math.Log10(Math.Abs(value)) - 1;
             if (Math.Abs(value) < 1) delta++;
             return Math.Round(value * (Math.Pow(10, delta)))/(Math.Pow(10, delta));
         }

@@ -69,7 +69,7 @@ namespace dcch30_gost5_5_2007.Code
             var ver = stream.ReadUInt32();
             // Versions 1 to 3 are accepted; a newer version or a wrong signature throws rather
             // than misreading later fields.
-            if (sign != Signature || ver > 3) throw new Exception("Signature or version is bad");
+            if (sign != Signature || ver > Version) throw new Exception("Signature or version is bad");
             Sample1 = stream.ReadString();
             Sample2 = stream.ReadString();
             Volume = stream.ReadDouble();
